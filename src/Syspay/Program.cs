@@ -47,6 +47,42 @@ namespace evrofen.Syspay
                     case CommandLineLaunchMode.PartnerGetDetokenize:
                         log.LogInfo(client.PartnerGetDetokenize(args[0]));
                         break;
+
+                    case CommandLineLaunchMode.MerchantCreateBooking:
+                        log.LogInfo(client.MerchantCreateBooking(args[0], args[1], args[2], args[3]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantCreateBookingPayment:
+                        log.LogInfo(client.MerchantCreateBookingPayment(args[0], args[1], args[2], args[3]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantGetTokenInformation:
+                        log.LogInfo(client.MerchantGetTokenInformation(args[0], args[1], args[2]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantGetTokens:
+                        log.LogInfo(client.MerchantGetTokens(args[0], args[1]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantCreatePhoneBooking:
+                        log.LogInfo(client.MerchantCreatePhoneBooking(args[0], args[1], args[2]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantGetPhoneBookingTokenInformation:
+                        log.LogInfo(client.MerchantGetPhoneBookingTokenInformation(args[0], args[1], args[2]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantGetDetokenize:
+                        log.LogInfo(client.MerchantGetDetokenize(args[0], args[1], args[2]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantGetPaymentInformation:
+                        log.LogInfo(client.MerchantGetPaymentInformation(args[0], args[1], args[2]));
+                        break;
+
+                    case CommandLineLaunchMode.MerchantGetPayments:
+                        log.LogInfo(client.MerchantGetPayments(args[0], args[1]));
+                        break;
                 }
             }
             catch (Exception exception)

@@ -39,27 +39,88 @@ namespace evrofen.Syspay
 
         public string PartnerCreateMerchantPerso(string email)
         {
-            return Partner("api/v1/partner/merchant", new MMerchant { Email = email, Type = MUserType.PERSONAL });
+            return Partner("merchant", new MMerchant { Email = email, Type = MUserType.PERSONAL });
         }
 
         public string PartnerGetMerchantInformation(string userId)
         {
-            return Partner("api/v1/partner/merchant/" + userId);
+            return Partner("merchant/" + userId);
         }
 
         public string PartnerGetMerchantOnboardingLink(string userId)
         {
-            return Partner("api/v1/partner/merchant/" + userId + "/onboarding");
+            return Partner("merchant/" + userId + "/onboarding");
         }
 
         public string PartnerGetDetokenize(string tokenId)
         {
-            return Partner("api/v1/partner/token/" + tokenId + "/detokenize?type=" + MDetokenizeType.TEXT);
+            return Partner("token/" + tokenId + "/detokenize?type=" + MDetokenizeType.TEXT);
         }
 
         private string Partner(string route, object body = null)
         {
-            return Send(route, wsseHeader.GeneratePartnerHeader(), body);
+            return Send("api/v1/partner/" + route, wsseHeader.GeneratePartnerHeader(), body);
+        }
+
+        public string MerchantCreateBooking(string login, string passphrase, string customerEmail, string merchantId)
+        {
+            return Merchant(login, passphrase, "booking", new MBooking { CustomerEmail = customerEmail, MerchantId = merchantId });
+        }
+
+        public string MerchantCreateBookingPayment(string login, string passphrase, string customerEmail, string merchantId)
+        {
+            return Merchant(login, passphrase, "booking", WithPayment(new MBooking { CustomerEmail = customerEmail, MerchantId = merchantId }));
+        }
+
+        public string MerchantGetTokenInformation(string login, string passphrase, string tokenId)
+        {
+            return Merchant(login, passphrase, "token/" + tokenId);
+        }
+
+        public string MerchantGetTokens(string login, string passphrase)
+        {
+            return Merchant(login, passphrase, "tokens");
+        }
+
+        public string MerchantCreatePhoneBooking(string login, string passphrase, string customerEmail)
+        {
+            return Merchant(login, passphrase, "moto", WithPayment(new MBooking { CustomerEmail = customerEmail, Flow = MBookingFlow.API }));
+        }
+
+        public string MerchantGetPhoneBookingTokenInformation(string login, string passphrase, string motoInstanceId)
+        {
+            return Merchant(login, passphrase, "moto/" + motoInstanceId + "/token");
+        }
+
+        public string MerchantGetDetokenize(string login, string passphrase, string tokenId)
+        {
+            return Merchant(login, passphrase, "token/" + tokenId + "/detokenize?type=" + MDetokenizeType.TEXT);
+        }
+
+        public string MerchantGetPaymentInformation(string login, string passphrase, string paymentId)
+        {
+            return Merchant(login, passphrase, "payment/" + paymentId);
+        }
+
+        public string MerchantGetPayments(string login, string passphrase)
+        {
+            return Merchant(login, passphrase, "payments");
+        }
+
+        /// <summary>
+        /// Adds the pre-payment: BookingAmount (cents) and BookingCurrency settings, by card.
+        /// </summary>
+        private MBooking WithPayment(MBooking booking)
+        {
+            booking.Amount = int.Parse(settings["BookingAmount"]);
+            booking.Currency = settings["BookingCurrency"];
+            booking.PaymentMethod = new MPaymentMethod { Type = MPaymentMethodType.CREDITCARD };
+            return booking;
+        }
+
+        private string Merchant(string login, string passphrase, string route, object body = null)
+        {
+            return Send("api/v1/merchant/" + route, wsseHeader.GenerateMerchantHeader(login, passphrase), body);
         }
 
         /// <summary>

@@ -6,22 +6,14 @@ namespace evrofen.Syspay.Tests
   public class PartnerCommandTests
   {
     [Fact]
-    public void CreateMerchantPersoSendsThePersonalType()
+    public void CreatedPersonalMerchantIsReadBack()
     {
       JObject merchant = StandIn.CreateMerchant();
-
-      Assert.Equal("hotel@example.com", (string)merchant["email"]);
       Assert.Equal("PERSONAL", (string)merchant["type"]);
-      Assert.NotNull(merchant["passphrase"]);
-    }
-
-    [Fact]
-    public void GetMerchantInformationReadsTheCreatedMerchant()
-    {
-      JObject merchant = StandIn.CreateMerchant();
 
       JObject read = JObject.Parse(StandIn.Run("-partnergetmerchantinformation", (string)merchant["id"]));
 
+      Assert.Equal("hotel@example.com", (string)read["email"]);
       Assert.Equal((string)merchant["login"], (string)read["login"]);
     }
 

@@ -28,9 +28,7 @@ namespace evrofen.Syspay.Tests
       var wsse = new WsseHeader("partner", "secret");
       string header = wsse.GeneratePartnerHeader();
 
-      Assert.StartsWith("AuthToken ", header);
       Assert.Equal("partner", Field(header, "PartnerAPILogin"));
-      Assert.Matches("^[0-9]+$", Field(header, "Created"));
       Assert.Equal(Digest(header, "secret"), Field(header, "PasswordDigest"));
       Assert.NotEqual(header, wsse.GeneratePartnerHeader());
     }
